@@ -50,15 +50,14 @@ namespace SurveyArea
                 FindBoundaries(AllPnts);
             }
 
-            // Uses the stored number before it is updated. A changed ScaleNr therefore sets the
-            // scale on the next call, and this call only flags a full redraw.
-            CalcScale2(GScaleNr);
-
+            // A changed ScaleNr flags a full redraw, and sets the scale before the points are
+            // mapped.
             if (ScaleNr != GScaleNr)
             {
                 GScaleNr = ScaleNr;
                 G_flag_redraw_all = true;
             }            
+            CalcScale2(GScaleNr);
 
             AllPnts.RemoveAt(AllPnts.Count - 1);
             IsRedraw = CalcMapCoordinates(AllPnts);
@@ -238,6 +237,7 @@ namespace SurveyArea
                     AllPnts.Insert(i, newpoint);
                 }
                 this.G_flag_redraw_all = false;
+                return true;
             }
 
             return this.G_flag_redraw_all;

@@ -531,7 +531,7 @@ namespace SurveyArea
 		}
 		private void 	WriteNotSupportedMessage(string message)
 		{
-			return;
+			System.Windows.Forms.MessageBox.Show(message);
 		}
 		public void Create_DBF(string DBF_fullpathname, int NrRecs)
 		{
@@ -562,7 +562,8 @@ namespace SurveyArea
 			// This value fills the header-size slot: 32-byte file header + 32 per field + 1
 			// terminator, so 33 + 32*1 = 65.
 			short recordLength = (short)(fixedbytes + 32*FieldNr);
-			short bytesfixed = 8;
+			// Each record is 9 bytes: the deletion flag and the 8-character ENTITY field.
+			short bytesfixed = 9;
 
 			DateTime now = System.DateTime.Now;
 
