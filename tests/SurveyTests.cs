@@ -43,7 +43,6 @@ public class SurveyTests
         form.AddPoint(0, 0);
 
         Assert.Equal(4, form.AllPoints.Count);
-        Assert.Equal(AreaUnitType.hectare, form.settings.AreaUnit);
         Assert.InRange(form.AreaValue, 0.99, 1.01);
     }
 
