@@ -302,11 +302,7 @@ namespace SurveyArea
             this.myArea = new Area();
             this.myMap = new ClassMap();
             this.AreaValue = 0;
-            if (this.AllPoints.Count > 0)
-            {
-                this.AreaValue = this.myArea.CalculateArea(this.AllPoints, this.settings.AreaUnit, true);
-            }
-            this.ShowSurvey();
+            this.ChangeUnit(this.settings.AreaUnit);
         }
 
         /// <summary>
