@@ -108,7 +108,7 @@ namespace SurveyArea
                     }
                 case AreaUnitType.SqFt:
                     {
-                        p_total = p_total * 10.75269;
+                        p_total = p_total * 10.7639;
                         break;
                     }
                 case AreaUnitType.SqMi:

@@ -321,13 +321,13 @@ namespace SurveyArea
             }
             // The bearing is treated as measured from north. Sin gives the east offset on x, and
             // cos gives the north offset, which is subtracted from y because screen y grows
-            // downward. Example: scale 1, distance 50, bearing 90 gives (170, 61). Convert.ToInt16
-            // rounds, and throws if an offset exceeds the Int16 range.
+            // downward. Example: scale 1, distance 50, bearing 90 gives (170, 61). Convert.ToInt32
+            // rounds; at the finest scale, 20 px a metre, a point 2 km away lies 40000 px off.
             bear = Geo.ConvertDeg2Rad(bear);
 			ymyo=dist*Math.Sin(bear);
 			xmxo=dist*Math.Cos(bear);
-			LatLng.x_pos=(x+Convert.ToInt16(this.MapScale* ymyo));
-			LatLng.y_pos = (y - Convert.ToInt16(this.MapScale * xmxo));
+			LatLng.x_pos=(x+Convert.ToInt32(this.MapScale* ymyo));
+			LatLng.y_pos = (y - Convert.ToInt32(this.MapScale * xmxo));
 
 			return LatLng;
 		}

@@ -166,7 +166,7 @@ namespace SurveyArea
             Easting = k0 * N * Easting + 500000.0;
 
             Northing = M + N * Math.Tan(LatRad) * ((Math.Pow(A, 2) / 2.0) + (5.0 - T + 9.0 * C + 4.0 * Math.Pow(C, 2)) * Math.Pow(A, 4) / 24.0);
-            Northing = Northing + (61.0 - 58.0 * T + Math.Pow(T, 2) + 600.0 * C - 330.0 * eccPrimeSquared) * Math.Pow(A, 6) / 720.0;
+            Northing = Northing + N * Math.Tan(LatRad) * (61.0 - 58.0 * T + Math.Pow(T, 2) + 600.0 * C - 330.0 * eccPrimeSquared) * Math.Pow(A, 6) / 720.0;
             Northing = k0 * Northing;
 
             // The 10000000 m false northing keeps southern northings positive; UTMtoGeo removes it

@@ -43,18 +43,35 @@ namespace SurveyArea
 		{
 			ArrayList AllRecords = new ArrayList();
 			
+			// Each read counts its position from the file's start, and reports its own errors,
+			// whatever this instance read or wrote before.
+			FilePos = 0;
+			ErrorInFile = false;
+
 			//create a new stream for the file shapefile which will be opened 
 			if(File.Exists(fname))
 			{
 				fstream = new FileStream(fname, FileMode.Open, FileAccess.Read, FileShare.None);
+				try
+				{
+					// read the main shapefile header
+					header = ReadMainHeader();
 
-				// read the main shapefile header
-				header = ReadMainHeader();
-
-				// now read all the records 
-				AllRecords = ReadRecordContents(fname);
-			
-				fstream.Close();
+					// now read all the records 
+					AllRecords = ReadRecordContents(fname);
+				}
+				catch
+				{
+					// ReadOneDouble_LittleEndian throws where the file ends inside the header or a
+					// record's box.
+					ErrorMessage = "Problem while reading shapefile " + fname + "\n" + 
+						"The file ends before its header or a record is complete.";
+					ErrorInFile = true;
+				}
+				finally
+				{
+					fstream.Close();
+				}
 			}
 
 			// check for errors in the file
@@ -400,6 +417,7 @@ namespace SurveyArea
 				ArrayList AllParts = new ArrayList();
 			
 				//Get the Record Header
+				long RecordStart = fstream.Position;
 				shp_RecordHeader_type ThisRecordHeader = ReadRecordHeader();
 
 				// get the shape record type 
@@ -525,6 +543,11 @@ namespace SurveyArea
 						break;
 				}
 				AllRecords.Add(AllParts);
+				// The next record follows this one's 8-byte header and content, in 16-bit words,
+				// whatever part of the content was read; a length too small to pass what was read
+				// leaves the position where it is.
+				fstream.Position = Math.Max(fstream.Position, RecordStart + 8 + (long)ThisRecordHeader.Record_ContentLen * 2);
+				FilePos = (int)(fstream.Position / 2);
 			}while(header.FileLength>FilePos && fstream.Position < fstream.Length);
 		
 			return AllRecords;

@@ -18,7 +18,7 @@ namespace SurveyArea
 
         /// <summary>
         /// The caller presets the suggested name. After close this holds the full path, or "" after
-        /// Cancel.
+        /// Cancel or the close box.
         /// </summary>
         public string SaveFname = "";
 
@@ -126,6 +126,8 @@ namespace SurveyArea
             
 
             textBox_Filename.Text = SaveFname;
+            // Only OK sets a name again, so closing the window saves nothing, as Cancel does.
+            SaveFname = "";
 
 
 
@@ -168,9 +170,10 @@ namespace SurveyArea
 
         private void button_SaveOK_Click(object sender, System.EventArgs e)
         {
-            // Location "\Storage Card", folder "\Data" and name "f1" give "\Storage Card\Data\f1".
-            // The name is used as typed, with no extension added.
-            SaveFname =  combo_Location.SelectedItem.ToString() + combo_Folder.SelectedItem.ToString() + "\\" + textBox_Filename.Text;
+            // Location "\Storage Card", folder "\Data" and name "f1" give "\Storage Card\Data\f1";
+            // the root "\" and its folder "\" give "\f1". The name is used as typed, with no
+            // extension added.
+            SaveFname =  combo_Location.SelectedItem.ToString().TrimEnd('\\') + combo_Folder.SelectedItem.ToString().TrimEnd('\\') + "\\" + textBox_Filename.Text;
             this.Close();
         }
 

@@ -24,8 +24,8 @@ namespace SurveyArea
 
      // get storage info
      // returns the total and available number of bytes
-     public static void GetStorageInfo(string storagePath, out int totalBytes,
-       out int availBytes)
+     public static void GetStorageInfo(string storagePath, out long totalBytes,
+       out long availBytes)
      {
        // Both results are -1 when the call fails. FBA is the space free to the caller, which can
        // be less than the total free space.
@@ -34,8 +34,8 @@ namespace SurveyArea
 
        if (f)
        {
-         totalBytes = Convert.ToInt32(TNOB);
-         availBytes = (int)FBA;
+         totalBytes = Convert.ToInt64(TNOB);
+         availBytes = (long)FBA;
        }
        else
        {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using SurveyArea;
 using Xunit;
 
@@ -36,6 +38,11 @@ public class ShapefileTests : IDisposable
         return (data[at] << 24) | (data[at + 1] << 16) | (data[at + 2] << 8) | data[at + 3];
     }
 
+    static T Control<T>(Form form, string name)
+    {
+        return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+    }
+
     [Fact]
     public void SavedSurveyOpensWithTheSamePointsAndArea()
     {
@@ -44,6 +51,14 @@ public class ShapefileTests : IDisposable
         saved.AddPoint(52.0, 5.00146);
         saved.AddPoint(52.000899, 5.00146);
         saved.AddPoint(52.000899, 5.0);
+
+        // Save As at the root location with its root folder names a file at the root.
+        Form_SaveAs saveAs = new Form_SaveAs();
+        saveAs.SaveFname = "field.shp";
+        saveAs.Show();
+        Control<ComboBox>(saveAs, "combo_Location").SelectedIndex = 1;
+        Control<Button>(saveAs, "button_SaveOK").PerformClick();
+        Assert.Equal(@"\field.shp", saveAs.SaveFname);
 
         // A cancelled save writes nothing; a name without .shp gets it.
         saved.SaveSurvey("");
@@ -141,9 +156,12 @@ public class ShapefileTests : IDisposable
         records.Add(Ring(5, 5.0));
         records.Add(Ring(3, 6.0));
         string shp = Path.Combine(this.folder, "two.shp");
-        new Esri_shape().WriteSHPfile_Polygon(shp, records);
+        Esri_shape shape = new Esri_shape();
+        shape.WriteSHPfile_Polygon(shp, records);
 
-        ArrayList read = new Esri_shape().ReadSHPfile(shp);
+        // The instance that wrote the file reads it, and reads it again, whole.
+        Assert.Equal(2, shape.ReadSHPfile(shp).Count);
+        ArrayList read = shape.ReadSHPfile(shp);
         Assert.Equal(2, read.Count);
         ArrayList second = (ArrayList)((ArrayList)read[1])[0];
         Assert.Equal(3, second.Count);

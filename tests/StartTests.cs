@@ -91,7 +91,12 @@ public class StartTests
             Directory.Delete(card, true);
         }
 
-        int total, avail;
+        // Sizes past 2 GB come back whole.
+        long total, avail;
+        StorageCard.GetStorageInfo("/", out total, out avail);
+        Assert.Equal(new DriveInfo("/").TotalSize, total);
+        Assert.InRange(avail, 0, total);
+
         StorageCard.GetStorageInfo("/no/such/card", out total, out avail);
         Assert.Equal(-1, total);
         Assert.Equal(-1, avail);

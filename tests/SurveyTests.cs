@@ -110,7 +110,7 @@ public class SurveyTests
     public void EachUnitHasItsFactorFromSquareMetres()
     {
         double squareMetres = new Area().CalculateArea(SquarePoints(), AreaUnitType.SqMtr, true);
-        double[] factors = { 0.0001, 0.000247, 1, 10.75269, 0.000001, 0.0000003861 };
+        double[] factors = { 0.0001, 0.000247, 1, 10.7639, 0.000001, 0.0000003861 };
 
         for (int unit = 0; unit < 6; unit++)
         {
@@ -218,6 +218,12 @@ public class SurveyTests
         map.DrawMap(points, new PointData(), 3, out redraw);
         Assert.True(redraw);
         Assert.Equal(5, map.grid_size);
+
+        // At the finest scale, 20 px a metre, the map recentres on a point 2 km north and the
+        // first point lies 2100 m, 42000 px, south of it.
+        points.Add(Point(newest.lat + 0.018, newest.lng));
+        map.DrawMap(points, new PointData(), 1, out redraw);
+        Assert.InRange(((PointData)points[0]).y_pos - map.MapHeight / 2, 41900, 42100);
     }
 
     [Fact]
