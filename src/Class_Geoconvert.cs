@@ -67,14 +67,10 @@ namespace SurveyArea
             double k0 = 0.99960000000000004; // ' use this value as this will match other formulas use to convert UTM to MGA coordinates.
 
             //' Constants for WGS84
-            double A2;
-            double RF;
-            A2 = EquatorialRadius;
-            RF = eccentricitySquared;
 
             double B3;
 
-            B3 = Math.Pow(RF, 3);
+            B3 = Math.Pow(eccentricitySquared, 3);
 
 
 
@@ -92,7 +88,7 @@ namespace SurveyArea
             UInt16 tmpZ;
             // Six-degree zones counted from 180°W. Longitude 10 gives 190/6 + 1 = 32.67, so zone
             // 32; longitude 180 wraps to -180 and lands in zone 1.
-            double aa = ((LongTemp + 180) / 6 + 1);
+            double ZoneFromLong = ((LongTemp + 180) / 6 + 1);
 
             if (ForceZone == 0)
             {
@@ -101,7 +97,7 @@ namespace SurveyArea
                 {
                     // A negative or oversized value makes Convert.ToUInt16 throw, which leaves
                     // zone 0.
-                    tmpZ = Convert.ToUInt16(Math.Floor(aa));
+                    tmpZ = Convert.ToUInt16(Math.Floor(ZoneFromLong));
                 }
                 catch
                 {
@@ -140,24 +136,23 @@ namespace SurveyArea
             ZoneNr = tmpZ;
 
             // Central meridian of the zone; zone 32 gives 31*6 - 180 + 3 = 9°.
-            double bb = (tmpZ - 1) * 6 - 180 + 3;
-            LongOrigin = Convert.ToInt16(bb);   //'+3 puts origin in middle of zone
+            LongOrigin = Convert.ToInt16((tmpZ - 1) * 6 - 180 + 3);   //'+3 puts origin in middle of zone
 
             LongOriginRad = deg2rad * LongOrigin;
 
-            eccPrimeSquared = (RF) / (1 - RF);
+            eccPrimeSquared = eccentricitySquared / (1 - eccentricitySquared);
 
-            N = (EquatorialRadius) / Math.Sqrt(1 - (RF) * (Math.Pow(Math.Sin(LatRad), 2)));
+            N = (EquatorialRadius) / Math.Sqrt(1 - eccentricitySquared * (Math.Pow(Math.Sin(LatRad), 2)));
             T = Math.Pow(Math.Tan(LatRad), 2);
             C = eccPrimeSquared * (Math.Pow(Math.Cos(LatRad), 2));
             A = Math.Cos(LatRad) * (LongRad - LongOriginRad);
 
 
             // Meridian arc length from the equator to the latitude, as a series in e².
-            M = (1 - RF / 4.0 - 3.0 * Math.Pow(RF, 2) / 64.0 - 5.0 * B3 / 256.0) * LatRad;
-            M = M - (3.0 * RF / 8.0 + 3.0 * Math.Pow(RF, 2) / 32.0 + 45.0 * B3 / 1024.0) * Math.Sin(2 * LatRad);
-            M = M + (15.0 * Math.Pow(RF, 2) / 256.0 + 45.0 * B3 / 1024.0) * Math.Sin(4.0 * LatRad);
-            M = M - (35.0 * Math.Pow(RF, 3) / 3072.0) * Math.Sin(6.0 * LatRad);
+            M = (1 - eccentricitySquared / 4.0 - 3.0 * Math.Pow(eccentricitySquared, 2) / 64.0 - 5.0 * B3 / 256.0) * LatRad;
+            M = M - (3.0 * eccentricitySquared / 8.0 + 3.0 * Math.Pow(eccentricitySquared, 2) / 32.0 + 45.0 * B3 / 1024.0) * Math.Sin(2 * LatRad);
+            M = M + (15.0 * Math.Pow(eccentricitySquared, 2) / 256.0 + 45.0 * B3 / 1024.0) * Math.Sin(4.0 * LatRad);
+            M = M - (35.0 * Math.Pow(eccentricitySquared, 3) / 3072.0) * Math.Sin(6.0 * LatRad);
             M = (EquatorialRadius) * M;
 
             Easting = A + (1 - T + C) * Math.Pow(A, 3) / 6.0;
@@ -187,45 +182,37 @@ namespace SurveyArea
         public bool UTMtoGeo()
         {
    
-            double k0, A2, RF, e1, N1, C1, T1, R1, D, M, PrimeCos;
+            double k0, e1, Phi1Rad, N1, T1, R1, D, M, C1;
             double LatRad;
             double LatDeg;
             double LongRad;
             double LongDeg;
             double LongOrigin;
-            double PrimeSquared;
-
-
-            double easting = Easting;
-            double northing = Northing;
-
-            string zone = Zone;
+            double eccPrimeSquared;
 
 
             k0 = 0.9996;
-            A2 = EquatorialRadius;
-            RF = eccentricitySquared;
-            // e1 is derived from e² and drives the N1 series below.
-            e1 = (1.0 - Math.Sqrt(1.0 - RF)) / (1.0 + Math.Sqrt(1.0 - RF));
+            // e1 is derived from e² and drives the Phi1Rad series below.
+            e1 = (1.0 - Math.Sqrt(1.0 - eccentricitySquared)) / (1.0 + Math.Sqrt(1.0 - eccentricitySquared));
 
 
 
-            double x = easting - 500000;
-            double y = northing;
+            double x = Easting - 500000;
+            double y = Northing;
 
             Int16 ZoneNo;
             string ZoneLetter;
 
-            if (zone.Length == 3)
+            if (Zone.Length == 3)
             {
 
-                ZoneNo = Convert.ToInt16(zone.Substring(0, 2));
-                ZoneLetter = zone.Substring(2, 1);
+                ZoneNo = Convert.ToInt16(Zone.Substring(0, 2));
+                ZoneLetter = Zone.Substring(2, 1);
             }
             else
             {
-                ZoneNo = Convert.ToInt16(zone.Substring(0, 1));
-                ZoneLetter = zone.Substring(1, 1);
+                ZoneNo = Convert.ToInt16(Zone.Substring(0, 1));
+                ZoneLetter = Zone.Substring(1, 1);
             }
 
             // southern hemisphere: remove the false northing
@@ -235,29 +222,29 @@ namespace SurveyArea
             // Same central-meridian rule as GeoToUTM.
             LongOrigin = (ZoneNo - 1) * 6 - 180 + 3;
 
-            PrimeSquared = RF / (1 - RF);
+            eccPrimeSquared = eccentricitySquared / (1 - eccentricitySquared);
             M = y / k0;
-            R1 = M / (A2 * (1.0 - RF / 4.0 - 3.0 * RF * RF / 64.0 - 5.0 * RF * RF * RF / 256.0));
+            R1 = M / (EquatorialRadius * (1.0 - eccentricitySquared / 4.0 - 3.0 * eccentricitySquared * eccentricitySquared / 64.0 - 5.0 * eccentricitySquared * eccentricitySquared * eccentricitySquared / 256.0));
 
             //' mu  mu 1st estimate
-            N1 = R1 + (3.0 * e1 / 2.0 - 27.0 * e1 * e1 * e1 / 32.0) * Math.Sin(2 * R1);
-            N1 = N1 + (21.0 * e1 * e1 / 16.0 - 55.0 * e1 * e1 * e1 * e1 / 32.0) * Math.Sin(4 * R1);
-            N1 = N1 + (151.0 * e1 * e1 * e1 / 96.0) * Math.Sin(6.0 * R1);
+            Phi1Rad = R1 + (3.0 * e1 / 2.0 - 27.0 * e1 * e1 * e1 / 32.0) * Math.Sin(2 * R1);
+            Phi1Rad = Phi1Rad + (21.0 * e1 * e1 / 16.0 - 55.0 * e1 * e1 * e1 * e1 / 32.0) * Math.Sin(4 * R1);
+            Phi1Rad = Phi1Rad + (151.0 * e1 * e1 * e1 / 96.0) * Math.Sin(6.0 * R1);
 
-            C1 = A2 / Math.Sqrt(1 - RF * Math.Sin(N1) * Math.Sin(N1));
-            T1 = Math.Tan(N1) * Math.Tan(N1);
-            PrimeCos = PrimeSquared * Math.Cos(N1) * Math.Cos(N1);
-            // R1 is overwritten here, after the N1 series has used its earlier value.
-            R1 = (A2 * (1 - RF)) / (Math.Pow(1 - RF * Math.Sin(N1) * Math.Sin(N1), 1.5));
+            N1 = EquatorialRadius / Math.Sqrt(1 - eccentricitySquared * Math.Sin(Phi1Rad) * Math.Sin(Phi1Rad));
+            T1 = Math.Tan(Phi1Rad) * Math.Tan(Phi1Rad);
+            C1 = eccPrimeSquared * Math.Cos(Phi1Rad) * Math.Cos(Phi1Rad);
+            // R1 is overwritten here, after the Phi1Rad series has used its earlier value.
+            R1 = (EquatorialRadius * (1 - eccentricitySquared)) / (Math.Pow(1 - eccentricitySquared * Math.Sin(Phi1Rad) * Math.Sin(Phi1Rad), 1.5));
 
-            D = x / (C1 * k0);
+            D = x / (N1 * k0);
 
 
             //'Calculate Latitude and Longitude
-            LatRad = N1 - (C1 * Math.Tan(N1) / R1) * (D * D / 2.0 - (5.0 + 3.0 * T1 + 10.0 * PrimeCos - 4.0 * PrimeCos * PrimeCos - 9.0 * PrimeSquared) * D * D * D * D / 24.0 + (61.0 + 90.0 * T1 + 298.0 * PrimeCos + 45.0 * T1 * T1 - 252.0 * PrimeSquared - 3.0 * PrimeCos * PrimeCos) * D * D * D * D * D * D / 720.0);
+            LatRad = Phi1Rad - (N1 * Math.Tan(Phi1Rad) / R1) * (D * D / 2.0 - (5.0 + 3.0 * T1 + 10.0 * C1 - 4.0 * C1 * C1 - 9.0 * eccPrimeSquared) * D * D * D * D / 24.0 + (61.0 + 90.0 * T1 + 298.0 * C1 + 45.0 * T1 * T1 - 252.0 * eccPrimeSquared - 3.0 * C1 * C1) * D * D * D * D * D * D / 720.0);
             LatDeg = LatRad * rad2deg;
 
-            LongRad = (D - (1.0 + 2.0 * T1 + PrimeCos) * D * D * D / 6.0 + (5.0 - 2.0 * PrimeCos + 28.0 * T1 - 3.0 * PrimeCos * PrimeCos + 8.0 * PrimeSquared + 24.0 * T1 * T1) * D * D * D * D * D / 120.0) / Math.Cos(N1);
+            LongRad = (D - (1.0 + 2.0 * T1 + C1) * D * D * D / 6.0 + (5.0 - 2.0 * C1 + 28.0 * T1 - 3.0 * C1 * C1 + 8.0 * eccPrimeSquared + 24.0 * T1 * T1) * D * D * D * D * D / 120.0) / Math.Cos(Phi1Rad);
             // The longitude offset is added to the zone's central meridian.
             LongDeg = LongOrigin + LongRad * rad2deg;
 
