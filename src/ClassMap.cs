@@ -57,7 +57,7 @@ namespace SurveyArea
                 GScaleNr = ScaleNr;
                 G_flag_redraw_all = true;
             }            
-            CalcScale2(GScaleNr);
+            CalcScaleFromNr(GScaleNr);
 
             AllPnts.RemoveAt(AllPnts.Count - 1);
             IsRedraw = CalcMapCoordinates(AllPnts);
@@ -119,9 +119,9 @@ namespace SurveyArea
 
 
 
-        void CalcScale2(int ScaleCnt)
+        void CalcScaleFromNr(int ScaleNr)
         {
-            switch (ScaleCnt)
+            switch (ScaleNr)
             {
                 case 1: grid_size = 1; break;
                 case 2: grid_size = 2; break;
@@ -143,7 +143,7 @@ namespace SurveyArea
 
             // One grid cell always spans 20 pixels: grid_size 100 gives MapScale 0.2. Unknown
             // scale numbers, including the initial 0, fall back to grid 20 and scale 1.
-            MapScale = 1.0 / (((double)grid_size / 20.0));
+            MapScale = 1.0 / (grid_size / 20.0);
 
         }
 
@@ -202,13 +202,13 @@ namespace SurveyArea
 
             // important this needs to be run after all data has been imported
 
-            PointData tempLat = (PointData)AllPnts[AllPnts.Count-1];
-            tempLat = CalcXY(tempLat);
+            PointData newestPoint = (PointData)AllPnts[AllPnts.Count-1];
+            newestPoint = CalcXY(newestPoint);
 
 
             // Only the newest point is tested. Landing within 5 px of the sides or 20 px of the
             // top or bottom forces a full recentre and remap.
-            if ((tempLat.x_pos > (MapWidth - 5)) | (tempLat.x_pos < (5)) | (tempLat.y_pos > (MapHeight - 20)) | (tempLat.y_pos < (20)))
+            if ((newestPoint.x_pos > (MapWidth - 5)) | (newestPoint.x_pos < (5)) | (newestPoint.y_pos > (MapHeight - 20)) | (newestPoint.y_pos < (20)))
             {
                 this.G_flag_redraw_all = true;
             }
@@ -217,9 +217,8 @@ namespace SurveyArea
             {
 
                 // plot only one
-                PointData tempLat2 = CalcXY(tempLat);
                 AllPnts.RemoveAt(AllPnts.Count - 1);
-                AllPnts.Add(tempLat2);
+                AllPnts.Add(newestPoint);
             }
             else
             {
@@ -306,7 +305,7 @@ namespace SurveyArea
             LatLng.lng = ThisPoint.lng;
             LatLng.NrPoints = ThisPoint.NrPoints;
 			           
-            double dist, bear, ymyo, xmxo;
+            double dist, bear, eastOffset, northOffset;
             Class_Geoconvert Geo = new Class_Geoconvert();
 
             // Nudges latitude by 0.0000001 until the bearing is a number. The loop ends only then.
@@ -324,10 +323,10 @@ namespace SurveyArea
             // downward. Example: scale 1, distance 50, bearing 90 gives (170, 61). Convert.ToInt32
             // rounds; at the finest scale, 20 px a metre, a point 2 km away lies 40000 px off.
             bear = Geo.ConvertDeg2Rad(bear);
-			ymyo=dist*Math.Sin(bear);
-			xmxo=dist*Math.Cos(bear);
-			LatLng.x_pos=(x+Convert.ToInt32(this.MapScale* ymyo));
-			LatLng.y_pos = (y - Convert.ToInt32(this.MapScale * xmxo));
+			eastOffset=dist*Math.Sin(bear);
+			northOffset=dist*Math.Cos(bear);
+			LatLng.x_pos=(x+Convert.ToInt32(this.MapScale* eastOffset));
+			LatLng.y_pos = (y - Convert.ToInt32(this.MapScale * northOffset));
 
 			return LatLng;
 		}
