@@ -10,7 +10,7 @@ namespace SurveyArea
 	/// </summary>
 	public class Esri_shape
 	{
-		#region Constants
+		#region Fields
 
 		private FileStream fstream; 
 		private shp_MainHeader_type header;
@@ -108,7 +108,7 @@ namespace SurveyArea
 			// 9994 and version 1000 are the fixed shapefile header values, and shape type 5 marks
 			// a polygon file.
 			hdr.FileCode = 9994;
-			hdr.Shape = 5;
+			hdr.Shape = (int)ShapeType.Polygon;
 			hdr.Version = 1000;
 			hdr.Xmax = boundary.Xmax;
 			hdr.Xmin = boundary.Xmin;
@@ -155,7 +155,7 @@ namespace SurveyArea
 
 			BoxType boundary = CalcBounds(Records);
 			hdr.FileCode = 9994;
-			hdr.Shape = 5;
+			hdr.Shape = (int)ShapeType.Polygon;
 			hdr.Version = 1000;
 			hdr.Xmax = boundary.Xmax;
 			hdr.Xmin = boundary.Xmin;
@@ -485,36 +485,36 @@ namespace SurveyArea
 						}
 			
 						// get an array list with the start index for the parts
-						ArrayList arri = new ArrayList();
+						ArrayList PartStarts = new ArrayList();
 						for(int i=0; i<NoOfParts; i++)
 						{
 					
-							arri.Add(ReadInt_LittleEndian());
+							PartStarts.Add(ReadInt_LittleEndian());
 						}
 
 						//now read the number of points per part
-						int n = 1;
+						int NextPart = 1;
 						// A part runs from its start offset to the next part's start, and the last
 						// part runs to NoOfPolyPoints. For example, offsets [0, 5] with 9 points
 						// read points 0–4 and 5–8. Points are read one after another, so offsets
 						// must be ascending.
-						int nt = 0;
-						foreach(int index in arri)
+						int PartEnd = 0;
+						foreach(int index in PartStarts)
 						{
 							PartsList = new ArrayList();
 
 							// try and resolve the finishing point index 
-							if(n<NoOfParts)
+							if(NextPart<NoOfParts)
 							{
-								nt = (int)(arri[n]);
+								PartEnd = (int)(PartStarts[NextPart]);
 							}
-							if(n==NoOfParts)
+							if(NextPart==NoOfParts)
 							{
-								nt = NoOfPolyPoints;
+								PartEnd = NoOfPolyPoints;
 							}
-							n++;
+							NextPart++;
 							
-							for(int j = index; j< nt; j++)
+							for(int j = index; j< PartEnd; j++)
 							{
 								// now read the coordinates of the point				
 								pointLatLng ThisLatLng;
@@ -563,7 +563,7 @@ namespace SurveyArea
 			// equals the shape record count so rows line up with shapes.
 			fstream = new FileStream(DBF_fullpathname, FileMode.Create, System.IO.FileAccess.Write, FileShare.None);
 			
-			WriteHeaderPartl(NrRecs);
+			WriteDBFHeader(NrRecs);
 
 			WriteField();
 
@@ -578,15 +578,15 @@ namespace SurveyArea
 
 			fstream.Close();
 		}
-		private void WriteHeaderPartl(int NrRecs)
+		private void WriteDBFHeader(int NrRecs)
 		{
 			short FieldNr = 1; 
 			short fixedbytes = 33;
 			// This value fills the header-size slot: 32-byte file header + 32 per field + 1
 			// terminator, so 33 + 32*1 = 65.
-			short recordLength = (short)(fixedbytes + 32*FieldNr);
+			short headerLength = (short)(fixedbytes + 32*FieldNr);
 			// Each record is 9 bytes: the deletion flag and the 8-character ENTITY field.
-			short bytesfixed = 9;
+			short recordLength = 9;
 
 			DateTime now = System.DateTime.Now;
 
@@ -596,9 +596,9 @@ namespace SurveyArea
 			fstream.WriteByte((byte)now.Month);
 			fstream.WriteByte((byte)now.Day);
 		
-			WriteInt_LittleEndian((int)NrRecs);
-			WriteShort_LittleEndian((short)recordLength);
-			WriteShort_LittleEndian((short)bytesfixed);
+			WriteInt_LittleEndian(NrRecs);
+			WriteShort_LittleEndian(headerLength);
+			WriteShort_LittleEndian(recordLength);
 
 			// Pads the file header to 32 bytes: 4 + 4 + 2 + 2 + 20.
 			for(int n=0; n< 20; n++)
@@ -612,7 +612,7 @@ namespace SurveyArea
 			string name = "ENTITY";
 			for(i=0; i < name.Length; i++)
 				fstream.WriteByte((byte)name[i]);
-			for(i = i; i<10;i++)
+			for(; i<10;i++)
 				fstream.WriteByte(0);
 
 			fstream.WriteByte(0);//fields the 10 byte field 
@@ -634,10 +634,10 @@ namespace SurveyArea
 			// The leading space is the dBASE deletion flag for a row that is not deleted; the 8
 			// characters after it fill the width-8 field.
 			fstream.WriteByte((byte)' ');
-			string null_str = "Polyline";
+			string entity = "Polyline";
 			int i;
-			for(i=0; i < null_str.Length; i++)
-				fstream.WriteByte((byte)null_str[i]);
+			for(i=0; i < entity.Length; i++)
+				fstream.WriteByte((byte)entity[i]);
 				
 			
 		}
@@ -860,10 +860,8 @@ namespace SurveyArea
 		}
 		private void WriteOneDouble_LittleEndian(double thisdouble)
 		{
-			byte[] doublebyte =new byte[8];
-			
 			// The same platform byte-order rule applies when writing.
-			doublebyte = BitConverter.GetBytes(thisdouble);
+			byte[] doublebyte = BitConverter.GetBytes(thisdouble);
 			
 			fstream.WriteByte(doublebyte[0]);
 			fstream.WriteByte(doublebyte[1]);
