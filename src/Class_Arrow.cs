@@ -43,15 +43,15 @@ namespace SurveyArea
             Bx = (short)(Zx + W / 2);
             By = (short)(Ay + 13);
             Cx = (short)(Zx + W / 4);
-            Cy = (short)By;
-            Dx = (short)Cx;
+            Cy = By;
+            Dx = Cx;
             Dy = (short)(Zy + H / 2);
             Fx = (short)(Zx - W / 4);
-            Fy = (short)Cy;
-            Ex = (short)Fx;
-            Ey = (short)Dy;
+            Fy = Cy;
+            Ex = Fx;
+            Ey = Dy;
             Gx = (short)(Zx - W / 2);
-            Gy = (short)By;
+            Gy = By;
 
             // Ax and Ay must be set before any rotation, because RotatePoint uses them as the
             // pivot. LineType is a struct, so each Add stores a copy and reusing linetype_tmp is
