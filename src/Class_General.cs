@@ -69,19 +69,19 @@ namespace SurveyArea
             }
 
             string filename = FullFilePath;
-            int tmpHack = 0;
+            int slashPos = 0;
 
             // Searching from index 1 skips a leading backslash. IndexOf from 1 never returns 0, so
             // the loop ends only through the return or the break.
             while ((filename.IndexOf(@"\", 1) != 0))
             {
-                tmpHack = filename.IndexOf(@"\", 1);
-                if (tmpHack != -1)
+                slashPos = filename.IndexOf(@"\", 1);
+                if (slashPos != -1)
                 {
-                    filename = filename.Substring(tmpHack + 1);
+                    filename = filename.Substring(slashPos + 1);
                     if (filename == "")
                     {
-                        break; ;
+                        break;
                     }
                 }
                 else
