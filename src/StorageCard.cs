@@ -60,17 +60,17 @@ namespace SurveyArea
 		Class_General myGeneral = new Class_General();
 		string CurDir = myGeneral.CurrentDirectory();
 		cards.Add(CurDir);
-		cards.Add(@"\");
+		cards.Add(STORAGE_INTERNAL);
 
 
-		DirectoryInfo dirInfo = new DirectoryInfo(@"\");
+		DirectoryInfo dirInfo = new DirectoryInfo(STORAGE_INTERNAL);
 		FileAttributes cardAttributes =
 		FileAttributes.Directory | FileAttributes.Temporary;
 		foreach (FileSystemInfo fInfo in dirInfo.GetFileSystemInfos())
 		{
 			if ((fInfo.Attributes & cardAttributes) == cardAttributes)
 			{
-				cards.Add(fInfo.FullName.ToString());
+				cards.Add(fInfo.FullName);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace SurveyArea
 
 			for (int i = 0; i < dirs.Length; i++)
 			{
-				string s = dirs[i].ToString();
+				string s = dirs[i];
 				mylist.Add(s.Substring(storagecard.Length));
 			}
 
