@@ -10,7 +10,7 @@ namespace SurveyArea
         private System.Windows.Forms.TextBox TB_Long_Deg;
         private System.Windows.Forms.Label label3a;
         private System.Windows.Forms.Button buttonCancel;
-        private System.Windows.Forms.Button button4;
+        private System.Windows.Forms.Button buttonAddPoint;
         private Microsoft.WindowsCE.Forms.InputPanel inputPanel1;
         private System.Windows.Forms.MainMenu mainMenu1;
         private System.Windows.Forms.MainMenu mainMenu2;
@@ -48,7 +48,7 @@ namespace SurveyArea
             this.TB_Long_Deg = new System.Windows.Forms.TextBox();
             this.label3a = new System.Windows.Forms.Label();
             this.buttonCancel = new System.Windows.Forms.Button();
-            this.button4 = new System.Windows.Forms.Button();
+            this.buttonAddPoint = new System.Windows.Forms.Button();
             this.inputPanel1 = new Microsoft.WindowsCE.Forms.InputPanel();
             this.mainMenu1 = new System.Windows.Forms.MainMenu();
             this.mainMenu2 = new System.Windows.Forms.MainMenu();
@@ -106,12 +106,12 @@ namespace SurveyArea
             this.buttonCancel.Text = "Cancel";
             this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
             // 
-            // button4
+            // buttonAddPoint
             // 
-            this.button4.Location = new System.Drawing.Point(152, 136);
-            this.button4.Size = new System.Drawing.Size(80, 32);
-            this.button4.Text = "Add Point";
-            this.button4.Click += new System.EventHandler(this.button4_Click_1);
+            this.buttonAddPoint.Location = new System.Drawing.Point(152, 136);
+            this.buttonAddPoint.Size = new System.Drawing.Size(80, 32);
+            this.buttonAddPoint.Text = "Add Point";
+            this.buttonAddPoint.Click += new System.EventHandler(this.buttonAddPoint_Click);
             // 
             // label1
             // 
@@ -124,7 +124,7 @@ namespace SurveyArea
             this.BackColor = System.Drawing.Color.Yellow;
             this.ClientSize = new System.Drawing.Size(240, 214);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.button4);
+            this.Controls.Add(this.buttonAddPoint);
             this.Controls.Add(this.buttonCancel);
             this.Controls.Add(this.panel2);
             this.Controls.Add(this.label21);
@@ -171,7 +171,7 @@ namespace SurveyArea
         }
 
 
-        private void button4_Click_1(object sender, System.EventArgs e)
+        private void buttonAddPoint_Click(object sender, System.EventArgs e)
         {
             // The form stays open until both values parse.
             if (ValidateFields() == false)
